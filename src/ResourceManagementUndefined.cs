@@ -1,0 +1,18 @@
+using System;
+
+namespace BrariVan.Core.ResourceManagement
+{
+    #region ResourceManagementUndefined Class
+    /// <summary>
+    /// The wrapper that ResourceManagementFactory loads: an interceptor whose SecureDelegator is an
+    /// instance of the implementation class named in the deployment spec.
+    /// </summary>
+    public class ResourceManagementUndefined : ResourceManagementInterceptor
+    {
+        public ResourceManagementUndefined()
+        {
+            SecureDelegator = (IResourceManagementSecureDelegator)Activator.CreateInstance(Type.GetType(ResourceManagement.ConfigurationManager.DeploymentSpec.ImplementationClass, true));
+        }
+    }
+    #endregion
+}
