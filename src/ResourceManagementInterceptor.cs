@@ -13,7 +13,8 @@ namespace BrariVan.Core.ResourceManagement
 {
     #region ResourceManagementInterceptor Class
     /// <summary>
-    /// Forwards every call to SecureDelegator, always passing the credentials captured in OnInit.
+    /// Forwards every call to SecureDelegator, always passing the credentials captured in OnInit,
+    /// and tells the attached observer, if any, before and after each visible call.
     /// SecureDelegator must be set before any call, or the call throws NullReferenceException.
     /// </summary>
     [DebuggerNonUserCodeAttribute()]
@@ -84,37 +85,51 @@ namespace BrariVan.Core.ResourceManagement
         /// </summary>
         public override void SetCustomString(SecurityCredentials securityCredentials, int resourceValueId, string resourceValue)
         {
+            _observer?.PreSetCustomString(securityCredentials, resourceValueId, resourceValue);
             SecureDelegator.SetCustomString(_credentials, securityCredentials, resourceValueId, resourceValue);
+            _observer?.PostSetCustomString(securityCredentials, resourceValueId, resourceValue);
         }
 
 
         public override void CreateResourceLibrary(SecurityCredentials securityCredentials, ResourceLibrary resourceLibrary)
         {
+            _observer?.PreCreateResourceLibrary(securityCredentials, resourceLibrary);
             SecureDelegator.CreateResourceLibrary(_credentials, securityCredentials, resourceLibrary);
+            _observer?.PostCreateResourceLibrary(securityCredentials, resourceLibrary);
         }
 
 
         public override void DeleteResourceLibrary(SecurityCredentials securityCredentials, ResourceLibrary resourceLibrary)
         {
+            _observer?.PreDeleteResourceLibrary(securityCredentials, resourceLibrary);
             SecureDelegator.DeleteResourceLibrary(_credentials, securityCredentials, resourceLibrary);
+            _observer?.PostDeleteResourceLibrary(securityCredentials, resourceLibrary);
         }
 
 
         public override void UpdateResourceLibrary(SecurityCredentials securityCredentials, ResourceLibrary resourceLibrary)
         {
+            _observer?.PreUpdateResourceLibrary(securityCredentials, resourceLibrary);
             SecureDelegator.UpdateResourceLibrary(_credentials, securityCredentials, resourceLibrary);
+            _observer?.PostUpdateResourceLibrary(securityCredentials, resourceLibrary);
         }
 
 
         public override ResourceLibrary GetResourceLibrary(string name)
         {
-            return SecureDelegator.GetResourceLibrary(_credentials, name);
+            _observer?.PreGetResourceLibrary(name);
+            ResourceLibrary resourceLibrary = SecureDelegator.GetResourceLibrary(_credentials, name);
+            _observer?.PostGetResourceLibrary(name);
+            return resourceLibrary;
         }
 
 
         public override ResourceSet GetResourceSet(string resourceLibraryName, CultureInfo cultureInfo)
         {
-            return SecureDelegator.GetResourceSet(_credentials, resourceLibraryName, cultureInfo);
+            _observer?.PreGetResourceSet(resourceLibraryName, cultureInfo);
+            ResourceSet resourceSet = SecureDelegator.GetResourceSet(_credentials, resourceLibraryName, cultureInfo);
+            _observer?.PostGetResourceSet(resourceLibraryName, cultureInfo);
+            return resourceSet;
         }
 
 
