@@ -30,7 +30,6 @@ namespace BrariVan.Framework.Component
     /// <summary>
     /// What an instance reports: the component and the implementation class that serves it.
     /// </summary>
-    [Serializable]
     public class InstanceInformation
     {
         public InstanceInformation(string componentName, string implementationClass)

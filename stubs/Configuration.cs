@@ -179,7 +179,6 @@ namespace BrariVan.Core.Configuration
     }
 
     #region ConfigurationException
-    [Serializable]
     public sealed class ConfigurationErrorCode : ErrorCode
     {
         private ConfigurationErrorCode(string code) : base(code) { }

@@ -12,7 +12,6 @@ namespace BrariVan.Framework.ErrorHandling
     /// An error code; each code is a static field of its class, and the field's
     /// DefaultErrorMessage is the message template of the code.
     /// </summary>
-    [Serializable]
     public class ErrorCode
     {
         [DefaultErrorMessage("The component could not be initialized.")]
@@ -28,7 +27,7 @@ namespace BrariVan.Framework.ErrorHandling
         /// <summary>
         /// Finds the DefaultErrorMessage of the static field that holds this code.
         /// </summary>
-        public string DefaultMessage
+        internal string DefaultMessage
         {
             get
             {
@@ -42,11 +41,6 @@ namespace BrariVan.Framework.ErrorHandling
                 }
                 return Code;
             }
-        }
-
-        public override string ToString()
-        {
-            return Code;
         }
     }
 
