@@ -32,11 +32,12 @@ namespace BrariVan.Core.ResourceManagement
 
         private static List<ResourceLibrary> Load()
         {
-            if (!File.Exists(StorePath))
+            string path = StorePath;
+            if (!File.Exists(path))
             {
                 return new List<ResourceLibrary>();
             }
-            using (FileStream stream = File.OpenRead(StorePath))
+            using (FileStream stream = File.OpenRead(path))
             {
                 return (List<ResourceLibrary>)StoreSerializer.Deserialize(stream);
             }
@@ -44,8 +45,9 @@ namespace BrariVan.Core.ResourceManagement
 
         private static void Save(List<ResourceLibrary> libraries)
         {
-            Directory.CreateDirectory(Path.GetDirectoryName(StorePath));
-            using (FileStream stream = File.Create(StorePath))
+            string path = StorePath;
+            Directory.CreateDirectory(Path.GetDirectoryName(path));
+            using (FileStream stream = File.Create(path))
             {
                 StoreSerializer.Serialize(stream, libraries);
             }
