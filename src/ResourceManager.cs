@@ -73,14 +73,15 @@ namespace BrariVan.Core.ResourceManagement
 		private void Initialize(string resourceLibraryName, CultureInfo cultureInfo)
 		{
 		    // Fetches the set through a short-lived instance; a null result becomes a
-		    // library-not-found error rather than leaving _resourceSet null.
+		    // library-not-found error and leaves the cached set as it was.
 		    using (ResourceManagement resourceManagement = ResourceManagementFactory.GetInstance(null))
 		    {
                 lock (_resourceSetLock)
 			    {
-			        _resourceSet = resourceManagement.GetResourceSet(resourceLibraryName, cultureInfo);
-                    if (_resourceSet == null)
+			        ResourceSet resourceSet = resourceManagement.GetResourceSet(resourceLibraryName, cultureInfo);
+                    if (resourceSet == null)
                         throw new ResourceManagementException(ResourceManagementErrorCode.ResourceManagementResourceLibraryNotFound, resourceLibraryName);
+                    _resourceSet = resourceSet;
 			    }
 		    }
 		}

@@ -84,7 +84,6 @@ namespace BrariVan.Framework.Component
     /// </summary>
     public enum ComponentInstanceType
     {
-        Undefined,
         InstanceSecure
     }
 }

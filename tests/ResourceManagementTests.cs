@@ -128,11 +128,16 @@ namespace BrariVan.Core.ResourceManagement.Tests
             english.Reinitialize();
             Assert.Equal("Hi", english.GetCustomString("Title"));
             Assert.Equal(2, english.ResourceSetVersion);
+
+            ResourceManagementFactory.GetInstance(null).DeleteResourceLibrary(null, new ResourceLibrary { Name = name });
+            Assert.Throws<ResourceManagementException>(() => english.Reinitialize());
+            Assert.Equal("Hi", english["Title"]);
         }
 
         [Fact]
         public void InstanceInformationNamesTheImplementation()
         {
+            Assert.IsType<ResourceManagementInstanceSecure>(ResourceManagementFactory.GetInstance(null));
             Assert.Equal(typeof(ResourceManagementSecureDelegator).FullName, ResourceManagementFactory.GetInstanceInformation().ImplementationClass);
         }
 
