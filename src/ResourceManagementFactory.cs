@@ -150,17 +150,15 @@ namespace BrariVan.Core.ResourceManagement
                                 throw new ConfigurationException(ConfigurationErrorCode.ConfigurationBoostrapError, "Implementation class not specified in configuration.");
                             }
 
-                            // The requested instance type names the wrapper, for example
-                            // "ResourceManagementInstanceSecure".
-                            string implType = requestedInstanceType.ToString();
                             Utility.Common.Stopwatch stopwatch = Log.TraceIn(ResourceManagement.ServiceLoggingCategory);
                             // Expects an assembly-qualified "Namespace.Class, Assembly" string.
                             // With no comma, fileParts[1] throws, and so does a class part with no
                             // dot.
                             string[] fileParts = _wrapperImplementationClass.Split(new char[] { ',' });
-                            // Replaces the last segment of the type name. For example "A.B.Impl,
-                            // Asm" becomes "A.B.ResourceManagementInstanceSecure, Asm".
-                            string wrapperClassName = fileParts[0].Substring(0, fileParts[0].LastIndexOf(".")) + ".ResourceManagement" + implType + "," + fileParts[1];
+                            // Replaces the last segment of the type name with the wrapper that the
+                            // requested instance type names. For example "A.B.Impl, Asm" becomes
+                            // "A.B.ResourceManagementInstanceSecure, Asm".
+                            string wrapperClassName = fileParts[0].Substring(0, fileParts[0].LastIndexOf(".")) + ".ResourceManagement" + requestedInstanceType + "," + fileParts[1];
                             // Type.GetType returns null rather than throwing when the type is not
                             // found, hence the explicit check below.
                             _wrapperImplementationClassType = Type.GetType(wrapperClassName);

@@ -159,15 +159,12 @@ namespace BrariVan.Core.ResourceManagement
                     throw new ResourceValueNotFoundException(e, name);
                 }
 
-                int resourceValueId = resourceSetValue.ResourceValueId;
-
-
                 using (ResourceManagement rm = ResourceManagementFactory.GetInstance(null))
                 {
-                    rm.SetCustomString(securityCredentials, resourceValueId, value);
+                    rm.SetCustomString(securityCredentials, resourceSetValue.ResourceValueId, value);
                 }
 
-                _resourceSet[name] = (string)value;
+                _resourceSet[name] = value;
             }
 
         }
