@@ -109,7 +109,7 @@ namespace BrariVan.Core.ResourceManagement
         /// </summary>
         /// <param name="credentials">The security credentials used to wrap the actual ResourceManagement API implementation class instance
         /// to intercept all of its method calls</param>
-        /// <returns>The ResourceManagement type according to the informaiton obtained from the configuration flle (ApplicationSettings.config)
+        /// <returns>The ResourceManagement type according to the information obtained from the configuration file (ApplicationSettings.config)
         /// which is located in the WebSite/Configuration folder
         /// Do not use the 'new' operator (unless you want to bypass component's mechanism).</returns>
         public static ResourceManagement GetInstance(SecurityCredentials credentials)

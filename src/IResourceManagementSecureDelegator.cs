@@ -7,7 +7,7 @@ using System;
 namespace BrariVan.Core.ResourceManagement
 {
 	/// <summary>
-    /// Summary description for ResourceManagement.SecureDelegator.
+    /// The implementation that ResourceManagementInterceptor forwards each call to.
 	/// </summary>
 	public interface IResourceManagementSecureDelegator: IDisposable
 	{
